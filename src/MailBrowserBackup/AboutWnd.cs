@@ -1,28 +1,17 @@
 namespace MailBrowserBackup
 {
     using System;
-    using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
 
     public class AboutWnd : Form
     {
-        private IContainer components = null;
         private Label label1;
         private Button OkBtn;
 
         public AboutWnd()
         {
             this.InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (this.components != null))
-            {
-                this.components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -19,7 +19,6 @@ namespace MailBrowserBackup
         public string NameOfProgram;
         private string ArchivePath;
         private bool Restoring;
-        private IContainer components = null;
         private Label label1;
         private BackgroundWorker backgroundWorker1;
 
@@ -126,15 +125,6 @@ namespace MailBrowserBackup
             {
                 this.Form1.UpdateCheckedListBoxes();
             }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (this.components != null))
-            {
-                this.components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -174,6 +174,7 @@ namespace MailBrowserBackup.Tests
             PumpWhile(() => firefox.IsBusy || shown == null);
             closer.Stop();
             Assert.Equal("Firefox", shown);
+            Assert.False(firefox.IsBusy);
             Assert.False(firefox.Visible);
         }
     }
