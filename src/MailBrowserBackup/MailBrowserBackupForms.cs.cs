@@ -81,7 +81,7 @@ namespace MailBrowserBackup
             }
             catch
             {
-                if (Directory.Exists(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), MSNLogsDirectoryTEMP)))
+                if ((MSNLogsDirectoryTEMP.Length > 0) && Directory.Exists(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), MSNLogsDirectoryTEMP)))
                 {
                     MSNLogsDirectory = MSNLogsDirectoryTEMP;
                 }
@@ -97,7 +97,9 @@ namespace MailBrowserBackup
             }
             this.LocalApplicationData = Environment.SpecialFolder.LocalApplicationData;
             this.ApplicationData = Environment.SpecialFolder.ApplicationData;
-            string[,] textArray2 = new string[,] { { "Internet Explorer", "iexplore", "" }, { "IEFavorities", Environment.GetFolderPath(Environment.SpecialFolder.Personal).Replace(Path.DirectorySeparatorChar + "Documents", ""), @"Favorites" } };
+            string personal = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            string userFolder = (Path.GetFileName(personal) == "Documents") ? Path.GetDirectoryName(personal) : personal;
+            string[,] textArray2 = new string[,] { { "Internet Explorer", "iexplore", "" }, { "IEFavorities", userFolder, @"Favorites" } };
             this.InternetExplorer.ProfilePath = textArray2;
             string[,] textArray3 = new string[,] { { "Firefox", "firefox", "" }, { "FirefoxProfile", Environment.GetFolderPath(this.ApplicationData), "Mozilla" } };
             this.Firefox.ProfilePath = textArray3;
@@ -128,7 +130,7 @@ namespace MailBrowserBackup
             string[,] textArray16 = new string[,] { { "Windows Calendar", "WinCal", "" }, { "WinCalendarAppointments", Path.Combine(Path.Combine(Environment.GetFolderPath(this.LocalApplicationData), "Microsoft"), "Windows Calendar"), "Calendars" } };
             this.WinCalendar.ProfilePath = textArray16;
             string[,] textArray17 = new string[,] { { "Windows Contacts", "", "" }, { "WinContactsProfile", null, null } };
-            textArray17[1, 1] = Environment.GetFolderPath(Environment.SpecialFolder.Personal).Replace(Path.DirectorySeparatorChar + "Documents", "");
+            textArray17[1, 1] = userFolder;
             textArray17[1, 2] = "Contacts";
             this.WinContacts.ProfilePath = textArray17;
             string[,] textArray18 = new string[,] { { "WLM Accounts", "msnmsgr", "" }, { "MSNAccounts", Path.Combine(Environment.GetFolderPath(this.LocalApplicationData), "Microsoft"), @"Messenger" } };

@@ -97,7 +97,11 @@ namespace MailBrowserBackup
                         {
                             continue;
                         }
-                        string target = Path.Combine(this.PartFolder(i), entry.FileName.Substring(part.Length));
+                        string target = Path.GetFullPath(Path.Combine(this.PartFolder(i), entry.FileName.Substring(part.Length)));
+                        if (!(target + Path.DirectorySeparatorChar).StartsWith(Path.GetFullPath(this.PartFolder(i)) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                        {
+                            throw new IOException(entry.FileName + " would be written outside the profile folder " + this.PartFolder(i) + ".");
+                        }
                         if (entry.IsDirectory)
                         {
                             Directory.CreateDirectory(target);

@@ -10,11 +10,12 @@ namespace MailBrowserBackup.Tests
     using Ionic.Zip;
     using Xunit;
 
-    // Runs with HOME set to a made-up home for the whole test process (see README.md).
+    // Runs with HOME set to a made-up home under "Documents and Settings" and LANG=C.UTF-8 for the whole test process (see README.md).
     public class MainWndTests : IDisposable
     {
         private static readonly string Config = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         private static readonly string Local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        private static readonly string Personal = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
         private readonly List<string> made = new List<string>();
         private MainWnd form;
 
@@ -56,6 +57,28 @@ namespace MailBrowserBackup.Tests
             }
         }
 
+        // Runs a job of a WaitWnd as MainWnd does; returns the caption of the message box that it shows, once closed.
+        private static string MessageBoxShownBy(WaitWnd wnd, Action job)
+        {
+            string shown = null;
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
+            closer.Tick += delegate
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is MainWnd) && !(f is WaitWnd));
+                if (box != null)
+                {
+                    shown = box.Text;
+                    box.Close();
+                }
+            };
+            closer.Start();
+            job();
+            wnd.IsBusy = true;
+            PumpWhile(() => wnd.IsBusy || shown == null);
+            closer.Stop();
+            return shown;
+        }
+
         private static string[] Listed(MainWnd wnd, string box)
         {
             return Find<CheckedListBox>(wnd, box).Items.Cast<string>().ToArray();
@@ -82,10 +105,14 @@ namespace MailBrowserBackup.Tests
             this.MakeProfile(Config, "Mozilla");
             this.MakeProfile(Local, "Microsoft", "Windows Live Mail");
             this.MakeProfile(Config, "FileZilla");
+            // The home's path holds a "Documents and Settings" segment: only a last "Documents" is dropped to find the user's folder.
+            this.MakeProfile(Personal, "Favorites");
+            this.MakeProfile(Personal, "Contacts");
             MainWnd wnd = this.Start();
-            Assert.Equal(new[] { "Firefox" }, Listed(wnd, "BrowserCheckedListBox"));
+            Assert.Equal(new[] { "Internet Explorer", "Firefox" }, Listed(wnd, "BrowserCheckedListBox"));
             Assert.Equal(new[] { "Windows Live Mail" }, Listed(wnd, "MailClientCheckedListBox"));
-            Assert.Equal(new[] { "FileZilla" }, Listed(wnd, "OthersCheckedListBox"));
+            // The UI culture is not in MainWnd's table of chat-log folder names: no chat logs are listed.
+            Assert.Equal(new[] { "FileZilla", "Windows Contacts" }, Listed(wnd, "OthersCheckedListBox"));
         }
 
         [Fact]
@@ -157,25 +184,27 @@ namespace MailBrowserBackup.Tests
             WaitWnd firefox = WaitWndOf(wnd, "Firefox");
             MainWnd.WhereToSavePath = Path.Combine(Path.GetTempPath(), "mbb-" + Guid.NewGuid(), "missing") + Path.DirectorySeparatorChar;
             firefox.NameOfProgram = "Firefox";
-            string shown = null;
-            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
-            closer.Tick += delegate
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is MainWnd) && !(f is WaitWnd));
-                if (box != null)
-                {
-                    shown = box.Text;
-                    box.Close();
-                }
-            };
-            closer.Start();
-            firefox.Backup();
-            firefox.IsBusy = true;
-            PumpWhile(() => firefox.IsBusy || shown == null);
-            closer.Stop();
-            Assert.Equal("Firefox", shown);
+            Assert.Equal("Firefox", MessageBoxShownBy(firefox, firefox.Backup));
             Assert.False(firefox.IsBusy);
             Assert.False(firefox.Visible);
+        }
+
+        [Fact]
+        public void ARestoreThatWouldWriteOutsideTheProfileFolderIsRefusedAndShown()
+        {
+            this.MakeProfile(Local, "Microsoft", "Outlook");
+            string archive = Path.Combine(this.MakeProfile(Path.GetTempPath(), "mbb-" + Guid.NewGuid()), "Outlook2003-2007.mbb");
+            using (ZipFile zip = new ZipFile())
+            {
+                zip.Comment = "Outlook2003-2007";
+                zip.AddEntry("OutlookProfilePart1/../escaped.txt", "mails");
+                zip.Save(archive);
+            }
+            MainWnd wnd = this.Start();
+            WaitWnd outlook = WaitWndOf(wnd, "Outlook");
+            outlook.NameOfProgram = outlook.ProfilePath[0, 0];
+            Assert.Equal("Outlook2003-2007", MessageBoxShownBy(outlook, () => outlook.Restore(archive)));
+            Assert.False(File.Exists(Path.Combine(Local, "Microsoft", "escaped.txt")));
         }
     }
 }
