@@ -91,6 +91,7 @@ namespace MailBrowserBackup
                 for (int i = 1; i < this.ProfilePath.GetLength(0); i++)
                 {
                     string part = this.ProfilePath[i, 0] + "/";
+                    string folder = Path.GetFullPath(this.PartFolder(i)) + Path.DirectorySeparatorChar;
                     foreach (ZipEntry entry in zip)
                     {
                         if (!entry.FileName.StartsWith(part))
@@ -98,7 +99,7 @@ namespace MailBrowserBackup
                             continue;
                         }
                         string target = Path.GetFullPath(Path.Combine(this.PartFolder(i), entry.FileName.Substring(part.Length)));
-                        if (!(target + Path.DirectorySeparatorChar).StartsWith(Path.GetFullPath(this.PartFolder(i)) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                        if (!(target + Path.DirectorySeparatorChar).StartsWith(folder, StringComparison.Ordinal))
                         {
                             throw new IOException(entry.FileName + " would be written outside the profile folder " + this.PartFolder(i) + ".");
                         }
