@@ -62,13 +62,13 @@ namespace MailBrowserBackup
         public MainWnd()
         {
             this.InitializeComponent();
-            string[,] strArray = new string[,] { { "ar", "سجل محادثاتى" }, { "zh-Hans", "我的聊天记录" }, { "zh-Hant", "我的交談記錄" }, { "da", "Mine logfiler" }, { "en", "My Chat Logs" }, { "nl", "Mijn gespreksgeschiedenis" }, { "et", "Messenger Plus! logifailid" }, { "fi", "Keskustelujen lokitiedostot" }, { "fr", "Mes Historiques de Conversation" }, { "de", "Verlauf" }, { "el", "Iστορικά Συνομιλιών" }, { "he", "תיעוד השיחות שלי" }, { "hu", "Naplózott beszélgetések" }, { "it", "Le mie Conversazioni" }, { "ja", "マイ チャットログ" }, { "no", "Mine samtalelogger" }, { "pt", "Os Meus Registos" }, 
+            string[,] chatLogFolderNames = new string[,] { { "ar", "سجل محادثاتى" }, { "zh-Hans", "我的聊天记录" }, { "zh-Hant", "我的交談記錄" }, { "da", "Mine logfiler" }, { "en", "My Chat Logs" }, { "nl", "Mijn gespreksgeschiedenis" }, { "et", "Messenger Plus! logifailid" }, { "fi", "Keskustelujen lokitiedostot" }, { "fr", "Mes Historiques de Conversation" }, { "de", "Verlauf" }, { "el", "Iστορικά Συνομιλιών" }, { "he", "תיעוד השיחות שלי" }, { "hu", "Naplózott beszélgetések" }, { "it", "Le mie Conversazioni" }, { "ja", "マイ チャットログ" }, { "no", "Mine samtalelogger" }, { "pt", "Os Meus Registos" }, 
                 { "es", "Mis historiales de conversación" }, { "sv", "Mina konversationsloggar" }, { "th", "บันทึกการสนทนาของฉัน" }, { "tr", "Sohbet Günlüklerim" } };
-            for (int num = 0; num <= 20; num++)
+            for (int i = 0; i < chatLogFolderNames.GetLength(0); i++)
             {
-                if (CultureInfo.InstalledUICulture.ToString().Contains(strArray[num, 0]))
+                if (CultureInfo.InstalledUICulture.ToString().Contains(chatLogFolderNames[i, 0]))
                 {
-                    MSNLogsDirectoryTEMP = strArray[num, 1];
+                    MSNLogsDirectoryTEMP = chatLogFolderNames[i, 1];
                 }
             }
             try
