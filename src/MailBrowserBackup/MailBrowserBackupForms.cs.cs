@@ -73,10 +73,10 @@ namespace MailBrowserBackup
             }
             try
             {
-                string name = @"Software\Patchou\Messenger Plus! Live\";
-                RegistryKey key = Registry.CurrentUser.OpenSubKey(name);
-                string str3 = key.GetValue("DefaultUser").ToString();
-                key = Registry.CurrentUser.OpenSubKey(name + str3 + @"\Preferences");
+                string plusKeyName = @"Software\Patchou\Messenger Plus! Live\";
+                RegistryKey key = Registry.CurrentUser.OpenSubKey(plusKeyName);
+                string defaultUser = key.GetValue("DefaultUser").ToString();
+                key = Registry.CurrentUser.OpenSubKey(plusKeyName + defaultUser + @"\Preferences");
                 MSNLogsDirectory = key.GetValue("LogsDirectory").ToString();
             }
             catch
@@ -88,9 +88,8 @@ namespace MailBrowserBackup
             }
             try
             {
-                string str4 = @"SOFTWARE\Notepad++\";
-                RegistryKey key2 = Registry.LocalMachine.OpenSubKey(str4);
-                NotepadPath = key2.GetValue("").ToString();
+                RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Notepad++\");
+                NotepadPath = key.GetValue("").ToString();
             }
             catch
             {
