@@ -186,9 +186,7 @@ namespace MailBrowserBackup
                 };
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
-                    string selectedPath = dialog.SelectedPath;
-                    char directorySeparatorChar = Path.DirectorySeparatorChar;
-                    WhereToSavePath = selectedPath + directorySeparatorChar.ToString();
+                    WhereToSavePath = dialog.SelectedPath + Path.DirectorySeparatorChar;
                     foreach (WaitWnd wnd in this.SupportedBrowser)
                     {
                         if (this.BrowserCheckedListBox.CheckedItems.Contains(wnd.ProfilePath[0, 0]))
@@ -403,8 +401,7 @@ namespace MailBrowserBackup
 
         private void QuitBtn_Click(object sender, EventArgs e)
         {
-            int status = 0;
-            Environment.Exit(status);
+            Environment.Exit(0);
         }
 
         private void MainWnd_Resize(object sender, EventArgs e)
