@@ -98,7 +98,7 @@ namespace MailBrowserBackup
                         {
                             continue;
                         }
-                        string target = Path.GetFullPath(Path.Combine(this.PartFolder(i), entry.FileName.Substring(part.Length)));
+                        string target = Path.GetFullPath(Path.Combine(folder, entry.FileName.Substring(part.Length)));
                         if (!(target + Path.DirectorySeparatorChar).StartsWith(folder, StringComparison.Ordinal))
                         {
                             throw new IOException(entry.FileName + " would be written outside the profile folder " + this.PartFolder(i) + ".");
