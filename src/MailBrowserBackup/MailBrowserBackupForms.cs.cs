@@ -115,7 +115,7 @@ namespace MailBrowserBackup
             this.WinCalendar.ProfilePath = new string[,] { { "Windows Calendar", "WinCal", "" }, { "WinCalendarAppointments", Path.Combine(Path.Combine(Environment.GetFolderPath(this.LocalApplicationData), "Microsoft"), "Windows Calendar"), "Calendars" } };
             this.WinContacts.ProfilePath = new string[,] { { "Windows Contacts", "", "" }, { "WinContactsProfile", userFolder, "Contacts" } };
             this.MSN.ProfilePath = new string[,] { { "WLM Accounts", "msnmsgr", "" }, { "MSNAccounts", Path.Combine(Environment.GetFolderPath(this.LocalApplicationData), "Microsoft"), @"Messenger" } };
-            this.MSNPlus.ProfilePath = new string[,] { { "WLMPlus! ChatLogs", "", "" }, { "MSNPlusChatLogs", Environment.GetFolderPath(Environment.SpecialFolder.Personal), MSNLogsDirectory } };
+            this.MSNPlus.ProfilePath = new string[,] { { "WLMPlus! ChatLogs", "", "" }, { "MSNPlusChatLogs", personal, MSNLogsDirectory } };
             this.Notepad.ProfilePath = new string[,] { { "Notepad++Configs", "", "" }, { "NP++Configs", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Notepad++" } };
             ListOfCheckedListBoxes = new CheckedListBox[] { this.BrowserCheckedListBox, this.MailClientCheckedListBox, this.OthersCheckedListBox };
             this.SupportedBrowser = new WaitWnd[] { this.InternetExplorer, this.Firefox, this.Flock, this.OperaBrowser, this.Chrome, this.SRWareIron, this.Safari };
